@@ -92,6 +92,7 @@ public class GameControl : MonoBehaviour
 
     void OnLevelWasLoaded()
     {
+        player = GameObject.FindGameObjectWithTag("Player");
         if (!endlessMode)
         {
             if (SceneManager.GetActiveScene().buildIndex != 0 && control == this)
@@ -100,9 +101,6 @@ public class GameControl : MonoBehaviour
                 MusicHandler.musicHandler.SetClips();
                 pickupsRequired = CalculateGlowstonesRequired();
                 pickupsCollected = 0;
-                collectablesHandler = new CollectablesHandler(GameObject.FindGameObjectsWithTag("Room"));
-                collectablesHandler.InitialiseCollectables();
-                player = GameObject.FindGameObjectWithTag("Player");
             }
         }
     }

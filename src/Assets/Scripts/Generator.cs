@@ -88,11 +88,9 @@ public class Generator : MonoBehaviour
 			EnemyControler.enemyControl.AddTiles (m_grid);
 			SpawnLevelSpecific ();
 
-			if (GameControl.control.endlessMode) {
-				GameControl.control.pickupsCollected = 0;
-				m_collectablesHandler = new CollectablesHandler (m_rooms);
-				m_collectablesHandler.InitialiseCollectables ();
-			}
+			GameControl.control.pickupsCollected = 0;
+			m_collectablesHandler = new CollectablesHandler (m_rooms);
+			m_collectablesHandler.InitialiseCollectables ();
 		}
 		MusicHandler.musicHandler.SetClips ();
 	}

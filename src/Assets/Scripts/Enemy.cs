@@ -1,13 +1,14 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
-public class Seaker : MonoBehaviour
+public class Enemy : MonoBehaviour
 {
     public float m_moveSpeed;
     public float m_rotateSpeed;
     public GameObject start;
     public GameObject target;
-    public bool useRandomTarget;
+    public bool m_useRandomTarget;
 
     public float m_activeDistance;
     public float m_currentDistance;
@@ -19,52 +20,53 @@ public class Seaker : MonoBehaviour
     private GameObject[] grid;
     private BoxCollider[] gridBoxCollders;
 
-    public List<Node> Path;
+    public List<Node> m_path;
     private Pathfinder finder;
     private int moveIndex;
-    private LastPlayerSighting lastPlayerSighting;
+    protected LastPlayerSighting m_lastPlayerSighting;
     private Timer timeTick;
-    private GameObject player;
+    protected GameObject m_player;
+    private Room m_patrolRoom;
 
     //Called automatically on initialisation
-    private void Start()
+    protected virtual void Start()
     {
-        player = GameObject.FindGameObjectWithTag("Player");
+        m_player = GameObject.FindGameObjectWithTag("Player");
         timeTick = new Timer();
         timeTick.SetSpeed(1);
-        grid = GameObject.FindGameObjectsWithTag("GridSegment");
+        grid = m_patrolRoom.GetTiles().ToArray();
         gridBoxCollders = new BoxCollider[grid.Length];
 
         for (int i = 0; i < grid.Length; i++)
         {
             gridBoxCollders[i] = grid[i].GetComponent<BoxCollider>();
         }
-        lastPlayerSighting = GameObject.FindGameObjectWithTag("EnemyController").GetComponent<LastPlayerSighting>();
+        m_lastPlayerSighting = GameObject.FindGameObjectWithTag("EnemyController").GetComponent<LastPlayerSighting>();
         finder = new Pathfinder();
-        Path = null;
+        m_path = null;
         m_activeDistance = 40;
     }
     //Called automatically on each frame
-    private void FixedUpdate()
+    protected virtual void FixedUpdate()
     {
-        m_currentDistance = Vector3.Distance(transform.position, player.transform.position); //Calculates the distance between the seeker and the player.
+        m_currentDistance = Vector3.Distance(transform.position, m_player.transform.position); //Calculates the distance between the seeker and the player.
         if (m_currentDistance < m_activeDistance && !GameControl.control.paused) //Checks if the player is withing the activation radius of the seeker and the game is not paused
         {
-            if (transform.position == lastPlayerSighting.position || Vector3.Distance(transform.position, lastPlayerSighting.position) < 0.5f)
+            if (transform.position == m_lastPlayerSighting.position || Vector3.Distance(transform.position, m_lastPlayerSighting.position) < 0.5f)
             {
-                lastPlayerSighting.position = lastPlayerSighting.resetPosition;
+                m_lastPlayerSighting.position = m_lastPlayerSighting.resetPosition;
             }
-            if (lastPlayerSighting.position == lastPlayerSighting.resetPosition) //Checks if the seeker is chasing the player
+            if (m_lastPlayerSighting.position == m_lastPlayerSighting.resetPosition) //Checks if the seeker is chasing the player
             {
-                if (Path == null) //Sets a new target if the path is empty.
+                if (m_path == null) //Sets a new target if the path is empty.
                 {
                     SetTarget(FindTargetSegment());
                 }
                 else
                 {
-                    if (Path.Count == 0 || Vector3.Distance(transform.position, Path[Path.Count - 1].gameObject.transform.position) < 1.1f) //Checks if the target has been reached or the path is empty
+                    if (m_path.Count == 0 || Vector3.Distance(transform.position, m_path[m_path.Count - 1].gameObject.transform.position) < 1.1f) //Checks if the target has been reached or the path is empty
                     {
-                        if (!useRandomTarget)
+                        if (!m_useRandomTarget)
                         {
                             SetTarget(FindTargetSegment());
                         }
@@ -76,7 +78,28 @@ public class Seaker : MonoBehaviour
                 }
             }
             Move();
+
+            PlayerController playerController = m_player.GetComponent<PlayerController>();
+            if (Vector3.Distance(transform.position, m_player.transform.position) < 0.5f && !playerController.GetIsInvincible())
+            {
+                if (GameControl.control.endlessMode)
+                {
+                    GameControl.control.ResetEndless();
+                }
+                GameControl.control.PlayerDefeated("You have been captured");
+                playerController.Explode(transform.position); //Explodes the player if caught by the seeker.
+            }
         }
+    }
+    //Sets the room whose tiles the seeker patrols.
+    public void SetPatrolRoom(Room room)
+    {
+        m_patrolRoom = room;
+    }
+    //Allows abilities to change the seeker's speed.
+    public void ChangeSpeed(float amount)
+    {
+        m_moveSpeed += amount;
     }
     //Finds the target node for the seeker to move to.
     private GameObject FindPlayerSegment()
@@ -88,7 +111,7 @@ public class Seaker : MonoBehaviour
             {
                 closest = grid[i];
             }
-            if (Vector3.Distance(lastPlayerSighting.position, grid[i].transform.position) < Vector3.Distance(lastPlayerSighting.position, closest.transform.position)
+            if (Vector3.Distance(m_lastPlayerSighting.position, grid[i].transform.position) < Vector3.Distance(m_lastPlayerSighting.position, closest.transform.position)
                 && grid[i].GetComponent<Node>().walkable)
             {
                 closest = grid[i];
@@ -116,7 +139,7 @@ public class Seaker : MonoBehaviour
     }
 
     //Finds a node with the highest value of use. This is calculated from the player useage and the time the player spends in the node.
-    private GameObject FindTargetSegment()
+    protected GameObject FindTargetSegment()
     {
         GameObject bestTarget = null;
         float currentValue = -1;
@@ -154,7 +177,7 @@ public class Seaker : MonoBehaviour
     }
 
     //Finds a random target node.
-    private GameObject FindRandomTarget()
+    protected GameObject FindRandomTarget()
     {
         int rand = (Random.Range(0, grid.Length));
         GameObject target = null;
@@ -176,21 +199,21 @@ public class Seaker : MonoBehaviour
     //Sets a new target node and calculates the path to the target.
     public void SetTarget(GameObject newtarget)
     {
-        if (Path != null)
+        if (m_path != null)
         {
             if (finder.useAdditionalCosts) // this removes the costs made to make ghost take different paths
             {
-                for (int i = 0; i < Path.Count; i++)
+                for (int i = 0; i < m_path.Count; i++)
                 {
-                    Path[i].m_additionalcost -= 500 / (Path.Count - i);
+                    m_path[i].m_additionalcost -= 500 / (m_path.Count - i);
                 }
             }
-            Path[Path.Count - 1].moveTarget = false;
+            m_path[m_path.Count - 1].moveTarget = false;
         }
         target = newtarget;
 
         start = FindStartSegment();
-        Path = null;
+        m_path = null;
 
         var targetToLook = new Vector3(target.transform.position.x, target.transform.position.y + m_distanceFromFloor, target.transform.position.z);
         Debug.DrawLine(transform.position, targetToLook, Color.red);
@@ -199,19 +222,19 @@ public class Seaker : MonoBehaviour
             finder.foundTarget = false;
             finder.SetDestenation(start, newtarget);
             finder.PathFind();
-            Path = finder.TraceBackPath();
+            m_path = finder.TraceBackPath();
         }
         else
         {
-            Path = new List<Node>();
-            Path.Add(start.GetComponent<Node>());
-            Path.Add(target.GetComponent<Node>());
+            m_path = new List<Node>();
+            m_path.Add(start.GetComponent<Node>());
+            m_path.Add(target.GetComponent<Node>());
 
             if (finder.useAdditionalCosts)
             {
-                for (int i = 0; i < Path.Count; i++)
+                for (int i = 0; i < m_path.Count; i++)
                 {
-                    Path[i].m_additionalcost += 500 / (Path.Count - i);
+                    m_path[i].m_additionalcost += 500 / (m_path.Count - i);
                 }
             }
         }
@@ -228,28 +251,28 @@ public class Seaker : MonoBehaviour
 
     }
     //Moves the seeker between nodes towards the target.
-    private void Move()
+    protected void Move()
     {
-        if (Path != null)
+        if (m_path != null)
         {
-            if (Path.Count > 0)
+            if (m_path.Count > 0)
             {
-                m_distanceToTarget = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(Path[moveIndex].gameObject.transform.position.x, Path[moveIndex].gameObject.transform.position.z));
-                if (m_distanceToTarget <= m_acceptibleTargetDistance && moveIndex != Path.Count - 1)
+                m_distanceToTarget = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(m_path[moveIndex].gameObject.transform.position.x, m_path[moveIndex].gameObject.transform.position.z));
+                if (m_distanceToTarget <= m_acceptibleTargetDistance && moveIndex != m_path.Count - 1)
                 {
                     moveIndex++;
                 }
                 float step = m_moveSpeed * Time.deltaTime;
                 Vector3 destitation;
-                if (Vector3.Distance(transform.position, player.transform.position) < 0.75f)
+                if (Vector3.Distance(transform.position, m_player.transform.position) < 0.75f)
                 {
-                    destitation = new Vector3(player.gameObject.transform.position.x, m_distanceFromFloor,
-                         player.gameObject.transform.position.z);
+                    destitation = new Vector3(m_player.gameObject.transform.position.x, m_distanceFromFloor,
+                         m_player.gameObject.transform.position.z);
                 }
                 else
                 {
-                    destitation = new Vector3(Path[moveIndex].gameObject.transform.position.x, m_distanceFromFloor,
-                         Path[moveIndex].gameObject.transform.position.z);
+                    destitation = new Vector3(m_path[moveIndex].gameObject.transform.position.x, m_distanceFromFloor,
+                         m_path[moveIndex].gameObject.transform.position.z);
                 }
                 transform.position = Vector3.MoveTowards(transform.position, destitation, step);
 
@@ -261,20 +284,11 @@ public class Seaker : MonoBehaviour
             }
         }
 
-        if (Vector3.Distance(transform.position, player.transform.position) < 0.5f)
-        {
-            if (GameControl.control.endlessMode)
-            {
-                GameControl.control.ResetEndless();
-            }
-            MenuHandler.menuHandler.DisplayMenuFromTag("DefeatMenu");
-            player.GetComponent<PlayerController>().Explode(transform.position); //Explodes the player if caught by the seeker.
-        }
     }
     //Tells the seeker to chase the player if player is close.
     public void ChasePlayer()
     {
-        if (Vector3.Distance(transform.position, player.transform.position) < 20)
+        if (Vector3.Distance(transform.position, m_player.transform.position) < 20)
         {
             SetTarget(FindPlayerSegment());
         }
