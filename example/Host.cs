@@ -55,24 +55,28 @@ public class Host
             int index = int.TryParse(rest, out int i) ? i : Engine.SceneIndex(rest);
             if (index < 0 || index >= Engine.Scenes.Count) return "no scene " + rest + "\n";
             if (Engine.ActiveScene < 0) Engine.DoLoadScene(index);
-            else SceneManager.LoadScene(index);
+            else
+            {
+                SceneManager.LoadScene(index);
+                Frames(1);
+            }
             Frames(1);
             return "";
         }
-        if (Engine.ActiveScene < 0) Engine.DoLoadScene(0);
+        if (Engine.ActiveScene < 0)
+        {
+            Engine.DoLoadScene(0);
+            Frames(1);
+        }
         string last = rest.Contains(' ') ? rest.Substring(rest.LastIndexOf(' ') + 1) : "";
         string first = rest.Contains(' ') ? rest.Substring(0, rest.LastIndexOf(' ')) : rest;
         switch (verb)
         {
             case "frames": Frames(int.Parse(rest)); return "";
             case "show": return Show();
-            case "click": return Click(rest);
-            case "select": return Select(first, last);
-            case "type":
-                Text field = Find<Text>(first).FirstOrDefault();
-                if (field == null) return "no text " + first + "\n";
-                field.text = last;
-                return "";
+            case "click": return InFrame(() => Click(rest));
+            case "select": return InFrame(() => Select(first, last));
+            case "type": return InFrame(() => Type(first, last));
             case "press": return Hold(rest, 1);
             case "hold": return Hold(first, int.Parse(last));
             case "mouse":
@@ -97,6 +101,22 @@ public class Host
         for (int i = 0; i < count && !Quit; i++) Engine.Frame();
     }
 
+    // The player's UI events are taken in a frame, after Update, as the EventSystem does.
+    string InFrame(Func<string> uiEvent)
+    {
+        string result = null;
+        Engine.Frame(() => result = uiEvent());
+        return result;
+    }
+
+    string Type(string name, string text)
+    {
+        Text field = Find<Text>(name).FirstOrDefault();
+        if (field == null) return "no text " + name + "\n";
+        field.text = text;
+        return "";
+    }
+
     string Hold(string key, int frames)
     {
         if (!Enum.TryParse(key, true, out KeyCode code)) return "no key " + key + "\n";
@@ -119,7 +139,6 @@ public class Host
         if (target == null) return Find<Selectable>(name).Any() ? name + " is not interactable\n" : "no button " + name + "\n";
         if (target is Toggle toggle) toggle.isOn = !toggle.isOn;
         else if (target is Button button) button.onClick.Invoke();
-        Frames(1);
         return "";
     }
 
@@ -129,7 +148,6 @@ public class Host
         int index = dropdown == null ? -1 : dropdown.options.FindIndex(o => o.text == option);
         if (index < 0) return "no option " + option + " in " + name + "\n";
         dropdown.value = index;
-        Frames(1);
         return "";
     }
 

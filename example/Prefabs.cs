@@ -72,6 +72,7 @@ static class Prefabs
             e.m_rotateSpeed = 360;
             e.m_distanceFromFloor = 0.7f;
             e.m_acceptibleTargetDistance = 0.2f;
+            e.m_useRandomTarget = true;
         });
         Child(go, "Sight", 2).With<SphereCollider>(s => { s.isTrigger = true; s.radius = 4; }).gameObject.With<EnemySight>();
         return enemy;

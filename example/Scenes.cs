@@ -18,7 +18,7 @@ static class Scenes
         Engine.Scenes.Add(("Main Menu", MainMenu));
         for (int i = 1; i <= Levels; i++) Engine.Scenes.Add(("Level " + i, Level));
         Engine.Scenes.Add(("Game", Level));
-        Engine.Scenes.Add(("Room Setup", () => { Kept(); Tool<RoomGenerator>("Room Generator"); }));
+        Engine.Scenes.Add(("Room Setup", () => { Camera(); Tool<GameControl>("GameControl"); Tool<RoomGenerator>("Room Generator"); }));
         Engine.Scenes.Add(("Seed Generator", () => { Camera(); Tool<SeedGen>("Seed Generator"); }));
         Engine.Scenes.Add(("Difficulty Calculator", () => { Camera(); Tool<DifficultyCalculator>("Difficulty Calculator").level = 1; }));
     }
@@ -263,7 +263,7 @@ static class Scenes
         completion.gameObject.With<LevelTimer>();
         Button("Start", start.transform, Selection.PLAY, () => abilities.SetAbility(), () => MenuHandler.menuHandler.Resume(),
             Show(hud), () => MenuHandler.menuHandler.StartExplosion());
-        Button("Pause", hud.transform, Selection.PAUSED, () => MenuHandler.menuHandler.Pause(), () => timer.GetComponent<LevelTimer>().SetPauseTime(),
+        Button("Pause", hud.transform, null, () => MenuHandler.menuHandler.Pause(), () => timer.GetComponent<LevelTimer>().SetPauseTime(),
             () => completion.GetComponent<LevelTimer>().SetPauseTime(), Show(pause));
 
         Button("Resume", pause.transform, Selection.CONTINUE, Show(hud), () => MenuHandler.menuHandler.Resume());

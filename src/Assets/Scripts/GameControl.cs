@@ -311,9 +311,9 @@ public class GameControl : MonoBehaviour
 
     public void Reset()
     {
-        ResetEndless();
         levelReached = 1;
         levelTimes = new float[100];
+        ResetEndless();
     }
 
     public void ResetEndless()

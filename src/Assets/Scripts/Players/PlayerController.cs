@@ -225,7 +225,7 @@ public class PlayerController : MonoBehaviour {
 			{
 				newPos += new Vector3(-1, 0, 0);
 			}
-			transform.position = Vector3.MoveTowards(transform.position, newPos, baseMoveSpeed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, newPos, (baseMoveSpeed + speedModifier) * Time.deltaTime);
 			if (newPos - transform.position != Vector3.zero)
 			{
 				Quaternion rot = Quaternion.LookRotation(newPos - transform.position);
