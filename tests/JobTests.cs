@@ -121,6 +121,13 @@ public class JobTests : GameTest
         Run("click Start", "frames 155");
         Assert.Equal("Defeat Menu", Menu);
         Assert.Contains("DefeatReason: You were caught in the explosion", host.Show());
+
+        host = new Host();
+        Run("frames 1");
+        GameControl.control.endlessLevelReached = 10;
+        Run("click Play", "click Endless", "click Start");
+        Physics.Raycast(Player.transform.position, Vector3.down, out RaycastHit floor);
+        Assert.True(floor.collider.GetComponent<Fire>().m_isActive);
     }
 
     [Fact]

@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public float range = 10;
         public float intensity = 1;
-        public Color color = Color.white;
     }
 
     public static class RenderSettings
@@ -84,7 +83,6 @@ namespace UnityEngine
 
     public class CanvasGroup : Component
     {
-        public float alpha = 1;
         public bool interactable = true;
         public bool blocksRaycasts = true;
     }
@@ -115,9 +113,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 }
 

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return base.Equals(other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
@@ -62,7 +61,6 @@ namespace UnityEngine
             m_active = value;
             if (value) Engine.AwakeTree(this);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -142,15 +140,9 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return m_parent == null ? m_position : Quaternion.Inverse(m_parent.m_rotation) * (m_position - m_parent.m_position); }
-            set { position = m_parent == null ? value : m_parent.m_position + m_parent.m_rotation * value; }
         }
-        public Vector3 eulerAngles { get { return m_rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return m_rotation * Vector3.forward; } }
-        public Vector3 right { get { return m_rotation * Vector3.right; } }
-        public Vector3 up { get { return m_rotation * Vector3.up; } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
 
         public Transform parent
         {
@@ -173,10 +165,8 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) { position = m_position + m_rotation * translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 eulers) { rotation = m_rotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public Transform FindChild(string name) { return children.FirstOrDefault(c => c.name == name && !c.destroyed); }
-        public Transform Find(string name) { return FindChild(name); }
     }
 }

@@ -45,14 +45,13 @@ namespace UnityEngine
         internal override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
-        public Vector3 velocity;
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
     }
 
@@ -61,7 +60,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
@@ -89,10 +87,6 @@ namespace UnityEngine
                     hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t };
             }
             return hitInfo.collider != null;
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(origin, direction, out RaycastHit hit, maxDistance, layerMask);
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {

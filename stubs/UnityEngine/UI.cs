@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke()
         {
             foreach (UnityAction call in m_listeners.ToArray()) call();
@@ -22,7 +21,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in m_listeners.ToArray()) call(arg0);
