@@ -22,7 +22,8 @@ static class Program
         var host = new Host();
         foreach (string command in Commands(args))
         {
-            Console.Write(host.Run(command));
+            try { Console.Write(host.Run(command)); }
+            catch (InvalidOperationException e) { Console.WriteLine(e.Message); }
             if (host.Quit) break;
         }
         return 0;

@@ -138,6 +138,9 @@ public class JobTests : GameTest
         Run("click Boost", "click Start", "press Q");
         Assert.Contains("Cooldown: Cooldown: 15", host.Show());
         Assert.IsType<Boost>(PlayerController.player.GetAbility());
+        float x = Player.transform.position.x;
+        Run("click Pause", "click Keyboard", "click Resume", "hold D 10");
+        Assert.True(Player.transform.position.x - x > 0.8f);
         UpgradeToken token = All<UpgradeToken>().Single();
         MovePlayer(token.transform.position, 2);
         Assert.Equal(5, GameControl.control.GetAbilityCurrentExp(token.m_type));
