@@ -75,11 +75,11 @@ static class Scenes
         return button;
     }
 
-    static Toggle Toggle(string name, Transform parent, bool isOn, Selection? label, UnityAction<bool> onChange)
+    static Toggle Toggle(string name, Transform parent, bool isOn, Selection? label, UnityAction<bool> onChange = null)
     {
         Toggle toggle = Obj(name, parent).With<Toggle>(t => t.isOn = isOn);
         Text(name, toggle.transform, name, label);
-        toggle.onValueChanged.AddListener(onChange);
+        if (onChange != null) toggle.onValueChanged.AddListener(onChange);
         return toggle;
     }
 
@@ -92,6 +92,8 @@ static class Scenes
         if (title.HasValue) Text(name + " Title", go.transform, "", title);
         return go.With<Menu>();
     }
+
+    static UnityAction Show(Menu menu) { return () => MenuHandler.menuHandler.ShowMenu(menu); }
 
     static MenuHandler Canvas(out Transform canvas)
     {
@@ -120,7 +122,6 @@ static class Scenes
             howToPlay = Menu("How To Play", canvas, Selection.HOW_TO_PLAY), loading = Menu("Loading", canvas, Selection.LOADING);
         handler.CurrentMenu = main;
         handler.LoadingScreen = loading;
-        UnityAction Show(Menu m) { return () => MenuHandler.menuHandler.ShowMenu(m); }
 
         Button("Play", main.transform, Selection.PLAY, Show(play));
         Button("How To Play", main.transform, Selection.HOW_TO_PLAY, Show(howToPlay));
@@ -221,7 +222,6 @@ static class Scenes
             loading = Menu("Loading", canvas, Selection.LOADING);
         handler.CurrentMenu = start;
         handler.LoadingScreen = loading;
-        UnityAction Show(Menu m) { return () => MenuHandler.menuHandler.ShowMenu(m); }
 
         GameObject objective = Text("Objective", start.transform).gameObject;
         objective.With<TextElement>();
@@ -232,7 +232,7 @@ static class Scenes
         AbilitySelectHandler abilities = Obj("Abilities", start.transform).With<AbilitySelectHandler>();
         foreach (string name in new[] { "Flares", "Boost", "Blink", "Decoy", "Stun", "Sheild" })
         {
-            Toggle toggle = Toggle(name, abilities.transform, false, null, v => { });
+            Toggle toggle = Toggle(name, abilities.transform, false, null);
             toggle.interactable = false;
             Text label = toggle.GetComponentInChildren<Text>();
             label.color = Color.grey;
