@@ -74,7 +74,7 @@ static class Prefabs
             e.m_acceptibleTargetDistance = 0.2f;
             e.m_useRandomTarget = true;
         });
-        Child(go, "Sight", 2).With<SphereCollider>(s => { s.isTrigger = true; s.radius = 4; }).gameObject.With<EnemySight>();
+        Child(go, "Sight", 8).With<SphereCollider>(s => { s.isTrigger = true; s.radius = 4; }).gameObject.With<EnemySight>();
         return enemy;
     }
 

@@ -50,6 +50,16 @@ public class JobTests : GameTest
         Run("click Pause", "click Keyboard", "click Resume", "hold A 150");
         Assert.InRange(Player.transform.position.x, 0.79f, 0.81f);
         Assert.Equal(Player.transform.position.x, Camera.main.transform.position.x);
+
+        // A click near a sentry lands on the floor it points at, not on the sentry's sight sphere.
+        host = new Host();
+        Play(3);
+        Run("click Start");
+        MovePlayer(TileInSight(All<Enemy>().Single().transform.position, 2, 3));
+        Vector3 target = TileInSight(Player.transform.position, 0.9f, 1.1f);
+        Run($"mouse {target.x} {target.z} 30");
+        Assert.Equal(target.x, Player.transform.position.x, 2);
+        Assert.Equal(target.z, Player.transform.position.z, 2);
     }
 
     [Fact]
