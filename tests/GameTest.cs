@@ -47,15 +47,15 @@ public abstract class GameTest : IDisposable
         Run("frames " + frames);
     }
 
-    // A floor tile in sight of the point (no wall between), at a distance in the range.
-    protected static Vector3 TileInSight(Vector3 from, float min, float max)
+    // A floor tile in sight of the point (no wall between), at a distance in the range, and where asked.
+    protected static Vector3 TileInSight(Vector3 from, float min, float max, Func<Vector3, bool> where = null)
     {
         from.y = 0.7f;
         return All<Node>().Select(n => n.transform.position).First(p =>
         {
             var at = new Vector3(p.x, 0.7f, p.z);
             float d = Vector3.Distance(from, at);
-            return d >= min && d <= max && !Physics.Linecast(from, at, ~((1 << 2) | (1 << 8)));
+            return d >= min && d <= max && !Physics.Linecast(from, at, ~((1 << 2) | (1 << 8))) && (where == null || where(p));
         });
     }
 }

@@ -92,7 +92,11 @@ public class JobTests : GameTest
         Vector3 spawn = enemy.transform.position;
         Run("frames 100");
         Assert.NotEqual(spawn, enemy.transform.position);
-        MovePlayer(TileInSight(enemy.transform.position, 2, 3), 2);
+        Transform eye = enemy.transform;
+        float Angle(Vector3 p) { return Vector3.Angle(new Vector3(p.x, eye.position.y, p.z) - eye.position, eye.forward); }
+        MovePlayer(TileInSight(eye.position, 2, 3, p => Angle(p) > 120), 2);
+        Assert.False(EnemyControler.enemyControl.PlayerSighted());
+        MovePlayer(TileInSight(eye.position, 2, 3, p => Angle(p) < 30), 2);
         Assert.True(EnemyControler.enemyControl.PlayerSighted());
         Assert.Equal("detected", AudioMixerSnapshot.current.name);
         Assert.Contains(All<Alarm>(), a => a.GetComponent<MeshRenderer>().material.name == "Alarm");
@@ -128,7 +132,9 @@ public class JobTests : GameTest
     public void ExplosionLevelBurnsFromTheStartTile()
     {
         Play(10);
-        Run("click Start", "frames 155");
+        Run("click Start", "frames 50", "click Pause", "frames 200", "click Resume", "frames 2");
+        Assert.Equal("HUD", Menu);
+        Run("frames 103");
         Assert.Equal("Defeat Menu", Menu);
         Assert.Contains("DefeatReason: You were caught in the explosion", host.Show());
 
@@ -253,11 +259,14 @@ public class JobTests : GameTest
         Directory.CreateDirectory(folder);
         string workingDirectory = Directory.GetCurrentDirectory();
         Directory.SetCurrentDirectory(saveFolder);
-        try { Run("scene Seed Generator", "press Space"); }
+        string screen;
+        try { screen = Run(new[] { "scene Seed Generator" }.Concat(Enumerable.Repeat("press Space", 9)).Append("show").ToArray()); }
         finally { Directory.SetCurrentDirectory(workingDirectory); }
         string[] seeds = File.ReadAllLines(Path.Combine(folder, "SeedData.txt"));
-        Assert.Equal(new[] { "Level1:", "Level2:" }, seeds.Select(s => s.Substring(0, 7)));
+        Assert.Equal(new[] { "Level1:", "Level2:" }, seeds.Take(2).Select(s => s.Substring(0, 7)));
         Assert.Equal(7 + 4 * 3, seeds[1].Length);
+        Assert.StartsWith("Level10:", seeds[9]);
+        Assert.Contains("gui: " + seeds[9].Substring(8) + "\n", screen);
 
         Assert.Contains("gui: Number of rooms: 2", Run("scene Difficulty Calculator", "show"));
         Assert.Contains("gui: Enemy spaceing: 2", Run("press Space", "show"));

@@ -31,6 +31,13 @@ public class RuleTests : GameTest
         using (FileStream file = File.Create(Path.Combine(saveFolder, "playerdata.dat")))
             new BinaryFormatter().Serialize(file, new ArrayList { 1 });
         Assert.Throws<SerializationException>(() => GameControl.control.Load());
+
+        // A save file that can't be read leaves a new game that saves over it.
+        host = new Host();
+        Run("click Options", "type Level Reached 4", "click Set Level Reached");
+        host = new Host();
+        Run("frames 1");
+        Assert.Equal(4, GameControl.control.levelReached);
     }
 
     [Fact]
@@ -71,6 +78,10 @@ public class RuleTests : GameTest
         GameControl.control.levelSelected = 12;
         enemies.SetEnemyAmounts(1, 0);
         Assert.Equal("Enemys/Enemy Robot", enemies.SelectEnemyType());
+        Run("scene 2");
+        GameControl.control.levelSelected = 93;
+        EnemyControler.enemyControl.SetEnemyAmounts(1, 1);
+        Assert.Equal("Enemys/Command Bot", EnemyControler.enemyControl.SelectEnemyType());
     }
 
     [Fact]
@@ -87,6 +98,12 @@ public class RuleTests : GameTest
         for (int i = 1; i < path.Count; i++)
             Assert.Equal(1, Vector3.Distance(path[i - 1].transform.position, path[i].transform.position), 3);
         Assert.True(path.Count >= 13);
+
+        // Steered by the first path's costs, a cheaper way to a tile replaces its cost.
+        finder.foundTarget = false;
+        finder.SetDestenation(Tile(7, -4).gameObject, Tile(10, 3).gameObject);
+        finder.PathFind();
+        Assert.All(All<Node>().Where(n => n.parentNode != null), n => Assert.Equal(n.parentNode.m_gValue + finder.MovementCost, n.m_gValue));
     }
 
     [Fact]

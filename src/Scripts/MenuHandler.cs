@@ -208,6 +208,7 @@ public class MenuHandler : MonoBehaviour {
     public void Pause()
     {
         GameControl.control.paused = true;
+        GameControl.control.SetPauseTime();
     }
 
     public void Resume()

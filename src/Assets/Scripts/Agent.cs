@@ -44,7 +44,7 @@ public class Agent : MonoBehaviour
 
         for(int i = 0; i < grid.Length; i ++)
         {
-            if(tempTarget == null)
+            if(tempTarget == null || !tempTarget.GetComponent<Node>().walkable)
             {
                 tempTarget = grid[i];
             }
@@ -65,7 +65,7 @@ public class Agent : MonoBehaviour
 
         for (int i = 0; i < grid.Length; i++)
         {
-            if (tempStart == null)
+            if (tempStart == null || !tempStart.GetComponent<Node>().walkable)
             {
                 tempStart = grid[i];
             }

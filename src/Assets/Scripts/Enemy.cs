@@ -107,7 +107,7 @@ public class Enemy : MonoBehaviour
         GameObject closest = null;
         for (int i = 0; i < grid.Length; i++)
         {
-            if (closest == null)
+            if (closest == null || !closest.GetComponent<Node>().walkable)
             {
                 closest = grid[i];
             }
@@ -125,7 +125,7 @@ public class Enemy : MonoBehaviour
         GameObject closest = null;
         for (int i = 0; i < grid.Length; i++)
         {
-            if (closest == null)
+            if (closest == null || !closest.GetComponent<Node>().walkable)
             {
                 closest = grid[i];
             }
@@ -199,7 +199,7 @@ public class Enemy : MonoBehaviour
     //Sets a new target node and calculates the path to the target.
     public void SetTarget(GameObject newtarget)
     {
-        if (m_path != null)
+        if (m_path != null && m_path.Count > 0)
         {
             if (finder.useAdditionalCosts) // this removes the costs made to make ghost take different paths
             {

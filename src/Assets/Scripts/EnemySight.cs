@@ -26,7 +26,7 @@ public class EnemySight : MonoBehaviour
                 
                 RaycastHit hit;
 
-                if (Physics.Raycast(transform.position, direction.normalized, out hit, col.radius * 10))
+                if (angle < fieldOfViewAngle * 0.5f && Physics.Raycast(transform.position, direction.normalized, out hit, col.radius * 10))
                 {
                     if (hit.collider.gameObject.tag == "Decoy")
                     {
@@ -43,7 +43,7 @@ public class EnemySight : MonoBehaviour
 
             RaycastHit hit;
 
-            if (Physics.Raycast(transform.position, direction.normalized, out hit, col.radius*10))
+            if (angle < fieldOfViewAngle * 0.5f && Physics.Raycast(transform.position, direction.normalized, out hit, col.radius*10))
             {
                 if (hit.collider.gameObject.tag == "Flare")
                 {

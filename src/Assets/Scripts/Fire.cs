@@ -56,6 +56,8 @@ public class Fire : MonoBehaviour
             }
             else
             {
+                m_triggerTime += m_timePaused; //Leaves the paused time out of the fires activation
+                m_timePaused = 0;
                 m_timeElapsed = Time.fixedTime - m_triggerTime; //Finds the elapsed time of the fires activation
                 if (m_timeElapsed >= m_spreadSpeed) //Checks if the spread timer has elapsed
                 {

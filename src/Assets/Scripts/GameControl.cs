@@ -52,7 +52,13 @@ public class GameControl : MonoBehaviour
             Destroy(gameObject);
         }
 
-        Load();
+        try
+        {
+            Load();
+        }
+        catch (SerializationException) // A save file that can't be read leaves the defaults below
+        {
+        }
 
         if (levelReached < 1)
         {
@@ -347,9 +353,11 @@ public class GameControl : MonoBehaviour
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerDataBinder();
-            FileStream filestream = File.Open(Application.persistentDataPath + "/playerdata.dat", FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(filestream);
-            filestream.Close();
+            PlayerData data;
+            using (FileStream filestream = File.Open(Application.persistentDataPath + "/playerdata.dat", FileMode.Open))
+            {
+                data = (PlayerData)bf.Deserialize(filestream);
+            }
             this.levelReached = data.GetLevel();
             this.endlessLevelReached = data.GetEndlessLevel();
             this.levelTimes = data.GetLevelTimes();

@@ -145,6 +145,10 @@ public class Generator : MonoBehaviour
 				EnemyControler.enemyControl.AddEnemys ();
 				EnemyControler.enemyControl.AddTiles (m_grid);
 				SpawnLevelSpecific ();
+
+				GameControl.control.pickupsCollected = 0;
+				m_collectablesHandler = new CollectablesHandler (m_rooms);
+				m_collectablesHandler.InitialiseCollectables ();
 				m_mazeSetup = true;
 			}
 		}
@@ -248,6 +252,8 @@ public class Generator : MonoBehaviour
 			m_specialEnemys = 16;
 		} else if (lvl >= 93 && lvl < 98) {
 			m_specialEnemys = 17;
+		} else if (lvl >= 98) {
+			m_specialEnemys = (lvl - 8) / 5;
 		}
 
 		if (m_ghostLevels.Contains (lvl)) {
@@ -456,7 +462,7 @@ public class Generator : MonoBehaviour
 
 		m_spawnCount = m_spawnCount + 1;
 
-		if (CheckLocation (roomPos) || m_roomsLeft <= m_size) {
+		if (CheckLocation (roomPos) && m_roomsLeft <= m_size) {
 			BuildRoom (newRoom, pos, roomType);
 			m_roomsLeft--;
 			m_roomIndex++;

@@ -73,7 +73,7 @@ public class Ghost : MonoBehaviour
         GameObject closest = null;
         for (int i = 0; i < grid.Length; i++)
         {
-            if (closest == null)
+            if (closest == null || !closest.GetComponent<Node>().walkable)
             {
                 closest = grid[i];
             }
@@ -91,7 +91,7 @@ public class Ghost : MonoBehaviour
         GameObject closest = null;
         for (int i = 0; i < grid.Length; i++)
         {
-            if (closest == null)
+            if (closest == null || !closest.GetComponent<Node>().walkable)
             {
                 closest = grid[i];
             }

@@ -73,20 +73,22 @@ public class MusicHandler : MonoBehaviour
         Scene scene = SceneManager.GetActiveScene();
         if (scene.buildIndex >= 1) // Everything > 0. If it's in the menu then it won't apply.
         {
-            if (EnemyControler.enemyControl.PlayerSighted() && m_current != detected) // if detected
+            string menuTag = MenuHandler.menuHandler.CurrentMenu.gameObject.tag;
+            bool levelOver = menuTag == "DefeatMenu" || menuTag == "VictoryMenu";
+            if (!levelOver && EnemyControler.enemyControl.PlayerSighted() && m_current != detected) // if detected
             {
                 Transition(detected, m_fastTransitionTime);
             }
-            if (!EnemyControler.enemyControl.PlayerSighted() && m_current != undetected) // if undetected
+            if (!levelOver && !EnemyControler.enemyControl.PlayerSighted() && m_current != undetected) // if undetected
             {
                 Transition(undetected, m_slowTransitionTime);
             }
 
-            if (MenuHandler.menuHandler.CurrentMenu.gameObject.tag == "DefeatMenu") // if defeat
+            if (menuTag == "DefeatMenu" && m_current != defeat) // if defeat
             {
                 Transition(defeat, m_fastTransitionTime);
             }
-            if (MenuHandler.menuHandler.CurrentMenu.gameObject.tag == "VictoryMenu") // if victory
+            if (menuTag == "VictoryMenu" && m_current != victory) // if victory
             {
                 Transition(victory, m_fastTransitionTime);
             }

@@ -56,7 +56,7 @@ public class Pathfinder
                 if (tempMove < TestNode.m_gValue)
                 {
                     TestNode.parentNode = currentNode;
-                    TestNode.m_gValue += tempMove;
+                    TestNode.m_gValue = tempMove;
                     TestNode.CalculateF(); 
                 }
             }

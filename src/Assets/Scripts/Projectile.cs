@@ -28,7 +28,7 @@ public class Projectile : MonoBehaviour
         if (m_isActive)
         {
             Move();
-            if (Time.fixedTime == m_fireTime + m_lifeTime)
+            if (Time.fixedTime >= m_fireTime + m_lifeTime)
             {
                 SetInactive();
             }

@@ -184,7 +184,7 @@ public class EnemyControler : MonoBehaviour
         {
             for (int i = 0; i < agents.Count; i++)
             {
-                if (m_main == null)
+                if (m_main == null && !m_workingList.Contains(agents[i]))
                 {
                     m_main = agents[i];
                 }
@@ -208,11 +208,11 @@ public class EnemyControler : MonoBehaviour
             m_infiniteLoopAvoidance++;
         }
 
-        for (int i = 0; i < agents.Count; i++)
+        for (int i = 0; i < m_workingList.Count; i++)
         {
-            if (agents[i] != null)
+            if (m_workingList[i] != null)
             {
-                agents[i].GetComponent<Enemy>().ChasePlayer();
+                m_workingList[i].GetComponent<Enemy>().ChasePlayer();
             }
         }
     }
@@ -252,6 +252,14 @@ public class EnemyControler : MonoBehaviour
                                 if (GameControl.control.levelSelected >= 73)
                                 {
                                     maxIndex = 7;
+                                    if (GameControl.control.levelSelected >= 83)
+                                    {
+                                        maxIndex = 8;
+                                        if (GameControl.control.levelSelected >= 93)
+                                        {
+                                            maxIndex = 9;
+                                        }
+                                    }
                                 }
                             }
                         }
@@ -323,6 +331,9 @@ public class EnemyControler : MonoBehaviour
                     break;
                 case 83:
                     enemyType = m_specialenemyResourcePaths[7];
+                    break;
+                case 93:
+                    enemyType = m_specialenemyResourcePaths[8];
                     break;
             }
             m_requiredEnemyNeeded = false;

@@ -73,7 +73,7 @@ public class SeedGen : MonoBehaviour
 
       
 
-        for (int i = 7; i < seedmessage.Length; i ++)
+        for (int i = ("Level" + m_level + ":").Length; i < seedmessage.Length; i ++)
         {
             textFileSeed.Add(seedmessage[i]);
         }
