@@ -161,6 +161,15 @@ public class JobTests : GameTest
         MovePlayer(token.transform.position, 2);
         Assert.Equal(5, GameControl.control.GetAbilityCurrentExp(token.m_type));
         Assert.Empty(All<UpgradeToken>());
+
+        // Blink waits, paused, for a click on a tile; a click that points at nothing is no target.
+        host = new Host();
+        Play(3, reached: 60);
+        Run("click Blink", "click Start", "mouse 7 -3 1", "press Q", "mouse 100 100 1");
+        Assert.True(GameControl.control.paused);
+        Run("mouse 9 -5 1");
+        Assert.False(GameControl.control.paused);
+        Assert.Equal(new Vector3(9, 0.7f, -5), Player.transform.position);
     }
 
     [Fact]

@@ -38,8 +38,8 @@ public class HowToPlayHandler : MonoBehaviour
         ShowTab(CurrentTab);
         levelReached = GameControl.control.levelReached;
         _EnemyInfoPerent.sizeDelta = new Vector2(_EnemyInfoPerent.sizeDelta.x, GetHeight(HideLockedContent(_EnemyInfo)));
-        _PickupsInfoPerent.sizeDelta = new Vector2(_EnemyInfoPerent.sizeDelta.x, GetHeight(HideLockedContent(_PickupsInfo)));
-        _AbilitysInfoPerent.sizeDelta = new Vector2(_EnemyInfoPerent.sizeDelta.x, GetHeight(HideLockedContent(_AbilitysInfo)));
+        _PickupsInfoPerent.sizeDelta = new Vector2(_PickupsInfoPerent.sizeDelta.x, GetHeight(HideLockedContent(_PickupsInfo)));
+        _AbilitysInfoPerent.sizeDelta = new Vector2(_AbilitysInfoPerent.sizeDelta.x, GetHeight(HideLockedContent(_AbilitysInfo)));
     }
 
     public void ShowTab(HowToPlayTab tab)

@@ -47,7 +47,7 @@ public class LevelDisplay : MonoBehaviour {
 	
 	public void Setup()
     {
-        if (GameControl.control.levelReached < level && GameControl.control.GetMaxLevel() >= level)
+        if (GameControl.control.levelReached >= level && GameControl.control.GetMaxLevel() >= level)
         {
             m_image.sprite = m_unlockedSprite;
         }

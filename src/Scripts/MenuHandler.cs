@@ -50,8 +50,8 @@ public class MenuHandler : MonoBehaviour {
             }
             
             m_music.isOn = !MusicHandler.musicHandler.IsMuted();
-            m_loadTimer = new Timer();
         }
+        m_loadTimer = new Timer();
 
 
     }

@@ -137,9 +137,9 @@ public class PlayerController : MonoBehaviour {
 		//Finds the fire
 		RaycastHit floorHit;
 		Physics.Raycast(this.transform.position, -Vector3.up, out floorHit);
-		Fire fire = floorHit.collider.gameObject.GetComponent<Fire>();
+		Fire fire = floorHit.collider == null ? null : floorHit.collider.gameObject.GetComponent<Fire>();
 		//If the fire had started
-		if (fire.GetNode().destroyed) 
+		if (fire != null && fire.GetNode().destroyed) 
 		{
 			//If endless mode, load the next endless level
 			if (GameControl.control.endlessMode) 

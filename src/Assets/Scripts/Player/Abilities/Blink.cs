@@ -130,7 +130,7 @@ public class Blink : Ability
 
     public override void Deactivate()
     {
-        targetParticleSystem.Play();
+        targetParticleSystem.Stop();
         teliportPause = false;
         MenuHandler.menuHandler.Resume();
     }
@@ -145,6 +145,7 @@ public class Blink : Ability
             RaycastHit hit = new RaycastHit();
             int layerMask = 1 << 8;
             layerMask = ~layerMask;
+            validTarget = false;
 
             if (Physics.Raycast(checkRay, out hit, 25, layerMask))
             {

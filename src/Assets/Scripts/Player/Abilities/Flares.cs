@@ -100,6 +100,7 @@ public class Flares : Ability
             RaycastHit hit = new RaycastHit();
             int layerMask = 1 << 8;
             layerMask = ~layerMask;
+            validTarget = false;
 
             if (Physics.Raycast(checkRay, out hit, 25, layerMask))
             {
