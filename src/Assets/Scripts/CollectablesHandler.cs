@@ -57,15 +57,15 @@ public class CollectablesHandler
 
         for (int i = 0; i < m_rooms.Length; i++)
         {
-            GameObject free = new GameObject("Glowstones");
-            free.transform.parent = m_rooms[i].transform;
+            GameObject glowstoneContainer = new GameObject("Glowstones");
+            glowstoneContainer.transform.parent = m_rooms[i].transform;
 
             for (int n = 0; n < m_pickupRate; n++)
             {
                 RoomInfo roomInfo = m_rooms[i].GetComponent<RoomInfo>();
                 if (roomInfo.m_tiles.Count > 0)
                 {
-                    SpawnPickup(roomInfo.m_tiles, free, i);
+                    SpawnPickup(roomInfo.m_tiles, glowstoneContainer, i);
                 }
             }
         }
@@ -216,20 +216,20 @@ public class CollectablesHandler
         int rand = Random.Range(0, positions.Count);
         Vector3 pos = positions[rand].transform.position;
         
-        GameObject free = (GameObject)Object.Instantiate(Resources.Load("GlowStone"));
-        free.transform.Translate(pos);
-        free.transform.parent = container.transform;
-        free.name = "Room " + roomNumber + " Glowstone ";
+        GameObject glow = (GameObject)Object.Instantiate(Resources.Load("GlowStone"));
+        glow.transform.Translate(pos);
+        glow.transform.parent = container.transform;
+        glow.name = "Room " + roomNumber + " Glowstone ";
     }
 
     private void SpawnExpPickups(int amount)
     {
         for(int i = 0; i < amount; i++)
         {
-            GameObject free = (GameObject)Object.Instantiate(Resources.Load(SelectExpPickup()));
+            GameObject pickup = (GameObject)Object.Instantiate(Resources.Load(SelectExpPickup()));
             GameObject tile = m_grid[Random.Range(0, m_grid.Length)];
             Vector3 pos = new Vector3(tile.gameObject.transform.position.x, 0.0f, tile.gameObject.transform.position.z);
-            free.transform.Translate(pos);
+            pickup.transform.Translate(pos);
         }
     }
 

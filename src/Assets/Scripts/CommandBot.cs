@@ -102,10 +102,10 @@ public class CommandBot : EnemyCaster
         pos.x += 1;
         for (int i = 0; i < m_forceWallCount; i++)
         {
-            GameObject projectile = (GameObject)Instantiate(Resources.Load("Enemys/Spawnables/Force Wall"));
-            projectile.transform.position = pos;
+            GameObject forceWall = (GameObject)Instantiate(Resources.Load("Enemys/Spawnables/Force Wall"));
+            forceWall.transform.position = pos;
             pos.y -= 1;
-            m_forceWalls.Add(projectile.GetComponent<ForceWall>());
+            m_forceWalls.Add(forceWall.GetComponent<ForceWall>());
         }
     }
 }

@@ -172,43 +172,43 @@ public class GameControl : MonoBehaviour
     private int CalculateGlowstonesRequired()
     {
         GameObject[] pickups = GameObject.FindGameObjectsWithTag("Pickup");
-        int i = pickups.Length;
+        int pickupCount = pickups.Length;
         int level = SceneManager.GetActiveScene().buildIndex;
 
         if (level > 0 && level <= 10)
         {
             if (explosionLevels.Contains(level))
             {
-                return (i / 2);
+                return (pickupCount / 2);
             }
 
-            return i - (i / 3);
+            return pickupCount - (pickupCount / 3);
         }
         else if (level > 10 && level <= 40)
         {
             if (explosionLevels.Contains(level))
             {
-                return (i / 3);
+                return (pickupCount / 3);
             }
 
-            return i - (i / 3);
+            return pickupCount - (pickupCount / 3);
         }
         else if (level > 40 && level <= 70)
         {
             if (explosionLevels.Contains(level))
             {
-                return (i / 4);
+                return (pickupCount / 4);
             }
 
-            return  (i - (i / 4));
+            return  (pickupCount - (pickupCount / 4));
         }
         else if (level > 70)
         {
             if (explosionLevels.Contains(level))
             {
-                return (i / 5);
+                return (pickupCount / 5);
             }
-            return i - (i / 5);
+            return pickupCount - (pickupCount / 5);
         }
         else
         {

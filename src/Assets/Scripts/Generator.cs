@@ -596,7 +596,7 @@ public class Generator : MonoBehaviour
 		parent.tag = "Room";
 		m_rooms.Add (parent);
 		parent.AddComponent<RoomInfo> (); // RoomInfo is used by Collectable Handler.
-		RoomInfo panel = parent.GetComponent<RoomInfo> ();
+		RoomInfo roomInfo = parent.GetComponent<RoomInfo> ();
 
 		GameObject floorContainer = new GameObject ("Floor");
 		floorContainer.transform.parent = parent.transform;
@@ -636,8 +636,8 @@ public class Generator : MonoBehaviour
 			m_spawnCount = 0;
 		}
 
-		panel.m_tiles = room.GetTiles ();
-		panel.m_walls = room.GetWalls ();
+		roomInfo.m_tiles = room.GetTiles ();
+		roomInfo.m_walls = room.GetWalls ();
 	}
 
 	private void BuildRoomAlt (Room room, Vector3 pos, string roomtype)

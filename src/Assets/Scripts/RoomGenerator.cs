@@ -192,9 +192,9 @@ public class RoomGenerator : MonoBehaviour
 
     void SpawnEndGoal(Vector3 pos)
     {
-        GameObject queenstone =(GameObject)Instantiate(Resources.Load("EndTeliport"));
-        queenstone.transform.Translate(pos);
-        queenstone.transform.Rotate(-90, 0, 0);
+        GameObject goal =(GameObject)Instantiate(Resources.Load("EndTeliport"));
+        goal.transform.Translate(pos);
+        goal.transform.Rotate(-90, 0, 0);
 
     }
 
