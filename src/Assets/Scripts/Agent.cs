@@ -157,8 +157,7 @@ public class Agent : MonoBehaviour
 
         Path = null;
 
-        Vector3 pos = target.transform.position;
-        Vector3 targetPoint = new Vector3(pos.x, target.transform.position.y + m_distanceFromFloor, target.transform.position.z);
+        Vector3 targetPoint = new Vector3(target.transform.position.x, target.transform.position.y + m_distanceFromFloor, target.transform.position.z);
         Debug.DrawLine(transform.position, targetPoint, Color.red);
 
         if (Physics.Linecast(transform.position, targetPoint))
@@ -207,9 +206,7 @@ public class Agent : MonoBehaviour
 
             float moveStep = m_moveSpeed * Time.deltaTime;
 
-			Vector3 nextTargetPos = Path[moveIndex].gameObject.transform.position;
-			
-			Vector3 nextStep = new Vector3(nextTargetPos.x, m_distanceFromFloor, Path[moveIndex].gameObject.transform.position.z);
+			Vector3 nextStep = new Vector3(Path[moveIndex].gameObject.transform.position.x, m_distanceFromFloor, Path[moveIndex].gameObject.transform.position.z);
 			
             transform.position = Vector3.MoveTowards(transform.position, nextStep, moveStep);
             if(nextStep - transform.position != Vector3.zero)

@@ -179,7 +179,7 @@ public class Enemy : MonoBehaviour
     //Finds a random target node.
     protected GameObject FindRandomTarget()
     {
-        int rand = (Random.Range(0, grid.Length));
+        int rand = Random.Range(0, grid.Length);
         GameObject target = null;
         while (target == null)
         {

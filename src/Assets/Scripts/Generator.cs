@@ -74,7 +74,7 @@ public class Generator : MonoBehaviour
 		}
 		m_roomIndex = 0;
 		m_roomsLeft = m_size;
-		float mazeSize = (float)m_size / m_spawnrate;
+		float mazeSize = m_size / m_spawnrate;
 		EnemyControler.enemyControl.SetEnemyAmounts (mazeSize, m_specialEnemys);
 		GenerateMaze (m_size);
 		SpawnPlayer ();
@@ -448,8 +448,6 @@ public class Generator : MonoBehaviour
 
 	private void SpawnRooms (Room room, Vector3 roomPos)
 		{
-		Vector3 pos = roomPos;
-		Room newRoom = room;
 		string roomType = string.Empty;
 
 		if (m_roomsLeft == m_size) { // start
@@ -463,7 +461,7 @@ public class Generator : MonoBehaviour
 		m_spawnCount = m_spawnCount + 1;
 
 		if (CheckLocation (roomPos) && m_roomsLeft <= m_size) {
-			BuildRoom (newRoom, pos, roomType);
+			BuildRoom (room, roomPos, roomType);
 			m_roomsLeft--;
 			m_roomIndex++;
 			// Level Generation

@@ -88,8 +88,7 @@ public class Blink : Ability
     {
         m_startParticals.transform.position = player.transform.position;
         m_startParticleSystem.Play();
-        Vector3 pos = (hit.collider).gameObject.transform.position;
-        pos = new Vector3(pos.x, player.GetYPos(), (hit.collider).gameObject.transform.position.z);
+        Vector3 pos = new Vector3(hit.collider.gameObject.transform.position.x, player.GetYPos(), hit.collider.gameObject.transform.position.z);
         player.gameObject.transform.position = pos;
         m_endParticals.transform.position = pos;
         m_endParticalSystem.Play();
@@ -105,12 +104,11 @@ public class Blink : Ability
         layerMask = ~layerMask;
         if (Physics.Raycast(start, Vector3.down, out hit, Mathf.Infinity, layerMask))
         {
-            if ((hit.collider).gameObject.tag == "GridSegment")
+            if (hit.collider.gameObject.tag == "GridSegment")
             {
                 m_startParticals.transform.position = player.transform.position;
                 m_startParticleSystem.Play();
-                Vector3 pos = (hit.collider).gameObject.transform.position;
-                pos = new Vector3(pos.x, player.GetYPos(), (hit.collider).gameObject.transform.position.z);
+                Vector3 pos = new Vector3(hit.collider.gameObject.transform.position.x, player.GetYPos(), hit.collider.gameObject.transform.position.z);
                 player.gameObject.transform.position = pos;
                 m_endParticals.transform.position = pos;
                 m_endParticalSystem.Play();

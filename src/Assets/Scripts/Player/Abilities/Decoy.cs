@@ -53,7 +53,7 @@ public class Decoy : Ability
             StartCooldown();
             for(int i = 0;i< decoyAmount; i++)
             {
-                GameObject decoyObj = (GameObject)GameObject.Instantiate(Resources.Load("Decoy"));
+                GameObject.Instantiate(Resources.Load("Decoy"));
             }
            
         }

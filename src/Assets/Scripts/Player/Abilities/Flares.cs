@@ -81,8 +81,7 @@ public class Flares : Ability
 
     private void LaunchFlairs(RaycastHit hit)
     {
-        Vector3 pos = (hit.collider).gameObject.transform.position;
-        pos = new Vector3(pos.x, 2, (hit.collider).gameObject.transform.position.z);
+        Vector3 pos = new Vector3(hit.collider.gameObject.transform.position.x, 2, hit.collider.gameObject.transform.position.z);
         GameObject flareObj = (GameObject)GameObject.Instantiate(Resources.Load("Player/Player Flare"));
         PlayerFlare playerFlare = flareObj.GetComponent<PlayerFlare>();
         playerFlare.Launch(flareLifeTime,pos,revealsInvisibleUnits,m_invisiBots,revealRange);
